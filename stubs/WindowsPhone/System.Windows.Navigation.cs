@@ -35,9 +35,9 @@ namespace System.Windows.Navigation
                 string className = (string)Xaml.Read(assembly, parts[0]).Attribute(Xaml.X + "Class");
                 page = (PhoneApplicationPage)Activator.CreateInstance(assembly.GetType(className, true));
             }
-            catch (InvalidOperationException exception)
+            catch (InvalidOperationException)
             {
-                NavigationFailedEventArgs failed = new NavigationFailedEventArgs { Exception = exception };
+                NavigationFailedEventArgs failed = new NavigationFailedEventArgs();
                 frame.OnNavigationFailed(failed);
                 if (failed.Handled)
                 {
@@ -92,8 +92,6 @@ namespace System.Windows.Navigation
 
     public class NavigationFailedEventArgs : EventArgs
     {
-        public Exception Exception { get; internal set; }
-
         public bool Handled { get; set; }
     }
 }

@@ -30,9 +30,9 @@ namespace System.Windows
             Xaml.Fill(component, Xaml.Read(component.GetType().Assembly, resourceLocator.OriginalString), component);
         }
 
-        internal bool OnUnhandledException(Exception exception)
+        internal bool OnUnhandledException()
         {
-            ApplicationUnhandledExceptionEventArgs e = new ApplicationUnhandledExceptionEventArgs { ExceptionObject = exception };
+            ApplicationUnhandledExceptionEventArgs e = new ApplicationUnhandledExceptionEventArgs();
             UnhandledException?.Invoke(this, e);
             return e.Handled;
         }
@@ -40,8 +40,6 @@ namespace System.Windows
 
     public class ApplicationUnhandledExceptionEventArgs : EventArgs
     {
-        public Exception ExceptionObject { get; internal set; }
-
         public bool Handled { get; set; }
     }
 

@@ -17,7 +17,7 @@ namespace WindowsPhone
     {
         private static Application app;
 
-        internal static TextReader In { get; private set; }
+        private static TextReader input;
 
         internal static TextWriter Out { get; private set; }
 
@@ -28,7 +28,7 @@ namespace WindowsPhone
 
         public static void Run(TextReader input, TextWriter output)
         {
-            In = input;
+            TextModePhone.input = input;
             Out = output;
             ScheduledActionService.Actions.Clear();
             ShellTile.Tiles.Clear();
@@ -68,7 +68,7 @@ namespace WindowsPhone
         internal static string Ask(string prompt)
         {
             Out.Write(prompt);
-            return In.ReadLine();
+            return input.ReadLine();
         }
 
         // Starts the app anew: App, Launching, then the frame navigated to the URI, or to the manifest's DefaultTask page.
@@ -96,7 +96,7 @@ namespace WindowsPhone
             }
             catch (Exception exception)
             {
-                if (!app.OnUnhandledException(exception))
+                if (!app.OnUnhandledException())
                 {
                     app = null;
                     Out.WriteLine("The app closed: " + exception.GetType().Name + ": " + exception.Message);

@@ -41,7 +41,7 @@ namespace Call_Reminder.Tests
         {
             string[] shown = Run("tap button1", "back", "tap button2");
 
-            Assert.StartsWith("== MainPage", shown[0].Substring(shown[0].IndexOf("==")));
+            Assert.Contains("== MainPage\n", shown[0]);
             Assert.Contains("button1: [add reminder]", shown[0]);
             Assert.Contains("button2: [my reminders]", shown[0]);
             Assert.StartsWith("== AddPage", shown[1]);
