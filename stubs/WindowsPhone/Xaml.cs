@@ -31,7 +31,8 @@ namespace WindowsPhone
             Type type = target.GetType();
             foreach (XAttribute attribute in element.Attributes())
             {
-                string name = attribute.Name.LocalName;
+                EventInfo handled = type.GetEvent(attribute.Name.LocalName);
+                PropertyInfo property = type.GetProperty(attribute.Name.LocalName);
                 if (attribute.Name == X + "Name")
                 {
                     ((FrameworkElement)target).Name = attribute.Value;
@@ -40,14 +41,14 @@ namespace WindowsPhone
                 {
                     continue;
                 }
-                else if (type.GetEvent(name) != null)
+                else if (handled != null)
                 {
                     MethodInfo handler = root.GetType().GetMethod(attribute.Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                    type.GetEvent(name).AddEventHandler(target, Delegate.CreateDelegate(type.GetEvent(name).EventHandlerType, root, handler));
+                    handled.AddEventHandler(target, Delegate.CreateDelegate(handled.EventHandlerType, root, handler));
                 }
-                else if (type.GetProperty(name) != null && (type.GetProperty(name).PropertyType == typeof(string) || type.GetProperty(name).PropertyType == typeof(object)))
+                else if (property != null && (property.PropertyType == typeof(string) || property.PropertyType == typeof(object)))
                 {
-                    type.GetProperty(name).SetValue(target, attribute.Value);
+                    property.SetValue(target, attribute.Value);
                 }
             }
 
