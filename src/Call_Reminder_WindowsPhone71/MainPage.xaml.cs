@@ -25,7 +25,8 @@ namespace Call_Reminder
         {
             base.OnNavigatedTo(e);
 
-            if (NavigationContext.QueryString.TryGetValue("contact", out contactName) &&
+            if (e.NavigationMode == System.Windows.Navigation.NavigationMode.New &&
+                NavigationContext.QueryString.TryGetValue("contact", out contactName) &&
                 NavigationContext.QueryString.TryGetValue("phone", out phoneNumber))
             {
                 DeleteExistingTile();
@@ -35,7 +36,10 @@ namespace Call_Reminder
                 phoneCallTask.PhoneNumber = phoneNumber;
                 phoneCallTask.Show();
 
-                NavigationService.GoBack();
+                if (NavigationService.CanGoBack)
+                {
+                    NavigationService.GoBack();
+                }
             }
         }
 

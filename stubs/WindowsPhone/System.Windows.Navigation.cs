@@ -20,7 +20,7 @@ namespace System.Windows.Navigation
 
         internal PhoneApplicationPage CurrentPage { get; private set; }
 
-        internal bool CanGoBack
+        public bool CanGoBack
         {
             get { return backStack.Count > 0; }
         }
@@ -57,7 +57,7 @@ namespace System.Windows.Navigation
             {
                 backStack.Push(CurrentPage);
             }
-            Show(page);
+            Show(page, NavigationMode.New);
             return true;
         }
 
@@ -67,14 +67,14 @@ namespace System.Windows.Navigation
             {
                 throw new InvalidOperationException("No entries in back stack");
             }
-            Show(backStack.Pop());
+            Show(backStack.Pop(), NavigationMode.Back);
         }
 
         // Raised again each time the phone comes back to a page, as on the phone.
-        private void Show(PhoneApplicationPage page)
+        private void Show(PhoneApplicationPage page, NavigationMode mode)
         {
             CurrentPage = page;
-            NavigationEventArgs e = new NavigationEventArgs();
+            NavigationEventArgs e = new NavigationEventArgs { NavigationMode = mode };
             frame.OnNavigated(e);
             page.NavigatedTo(e);
             page.OnLoaded();
@@ -88,6 +88,13 @@ namespace System.Windows.Navigation
 
     public class NavigationEventArgs : EventArgs
     {
+        public NavigationMode NavigationMode { get; internal set; }
+    }
+
+    public enum NavigationMode
+    {
+        New,
+        Back
     }
 
     public class NavigationFailedEventArgs : EventArgs

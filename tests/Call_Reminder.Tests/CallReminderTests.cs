@@ -163,10 +163,12 @@ namespace Call_Reminder.Tests
         public void OpeningATileDeletesItAndDialsTheContact()
         {
             string[] shown = Run("tap button1", "tap button1", "Ann", "555 0101", "tap radioButton3", "tap button2",
-                "launch /MainPage.xaml?contact=Ann&phone=555 0101", "tiles");
+                "launch /MainPage.xaml?contact=Ann&phone=555 0101", "tiles", "tap button1", "back");
 
-            Assert.StartsWith("[calling] Ann at 555 0101\nThe app closed", shown[5]);
+            Assert.StartsWith("[calling] Ann at 555 0101\n== MainPage", shown[5]);
             Assert.Equal("No secondary tiles\n", shown[6]);
+            Assert.StartsWith("== MainPage", shown[8]);
+            Assert.DoesNotContain("[calling]", shown[8]);
         }
     }
 }
