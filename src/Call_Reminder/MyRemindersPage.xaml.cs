@@ -61,9 +61,9 @@ namespace Call_Reminder
 
                 for (int i = 0; i < alarms.Count; i++)
                 {
-                    string combined = alarms[i].Content.Substring(5, alarms[i].Content.IndexOf(" at ") - 5);
+                    string contactName = alarms[i].Content.Substring(5, alarms[i].Content.IndexOf(" at ") - 5);
 
-                    if (alarms[i].BeginTime == time2 && combined == name)
+                    if (alarms[i].BeginTime == time2 && contactName == name)
                     {
                         try
                         {
@@ -78,9 +78,9 @@ namespace Call_Reminder
 
                 for (int i = 0; i < reminders.Count; i++)
                 {
-                    string combined = reminders[i].Content.Substring(5, reminders[i].Content.IndexOf(" at ") - 5);
+                    string contactName = reminders[i].Content.Substring(5, reminders[i].Content.IndexOf(" at ") - 5);
 
-                    if (reminders[i].BeginTime == time2 && combined == name)
+                    if (reminders[i].BeginTime == time2 && contactName == name)
                     {
                         try
                         {
@@ -112,9 +112,9 @@ namespace Call_Reminder
 
                 for (int i = 0; i < alarms.Count; i++)
                 {
-                    string combined = alarms[i].Content.Substring(5, alarms[i].Content.IndexOf(" at ") - 5);
+                    string contactName = alarms[i].Content.Substring(5, alarms[i].Content.IndexOf(" at ") - 5);
 
-                    if (alarms[i].BeginTime == time2 && combined == name)
+                    if (alarms[i].BeginTime == time2 && contactName == name)
                     {
                         try
                         {
@@ -132,9 +132,9 @@ namespace Call_Reminder
 
                 for (int i = 0; i < reminders.Count; i++)
                 {
-                    string combined = reminders[i].Content.Substring(5, reminders[i].Content.IndexOf(" at ") - 5);
+                    string contactName = reminders[i].Content.Substring(5, reminders[i].Content.IndexOf(" at ") - 5);
 
-                    if (reminders[i].BeginTime == time2 && combined == name)
+                    if (reminders[i].BeginTime == time2 && contactName == name)
                     {
                         try
                         {
