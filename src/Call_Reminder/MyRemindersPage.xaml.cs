@@ -57,13 +57,13 @@ namespace Call_Reminder
                 name = listBox1.SelectedItem.ToString().Substring(0, listBox1.SelectedItem.ToString().IndexOf(" - ") -1);
 
                 string time = listBox1.SelectedItem.ToString().Substring(listBox1.SelectedItem.ToString().IndexOf(" - ")+3);
-                DateTime time2 = Convert.ToDateTime(time);
+                DateTime beginTime = Convert.ToDateTime(time);
 
                 for (int i = 0; i < alarms.Count; i++)
                 {
                     string contactName = alarms[i].Content.Substring(5, alarms[i].Content.IndexOf(" at ") - 5);
 
-                    if (alarms[i].BeginTime == time2 && contactName == name)
+                    if (alarms[i].BeginTime == beginTime && contactName == name)
                     {
                         try
                         {
@@ -80,7 +80,7 @@ namespace Call_Reminder
                 {
                     string contactName = reminders[i].Content.Substring(5, reminders[i].Content.IndexOf(" at ") - 5);
 
-                    if (reminders[i].BeginTime == time2 && contactName == name)
+                    if (reminders[i].BeginTime == beginTime && contactName == name)
                     {
                         try
                         {
@@ -108,13 +108,13 @@ namespace Call_Reminder
                 string name = listBox1.SelectedItem.ToString().Substring(0, listBox1.SelectedItem.ToString().IndexOf(" - ") -1);
 
                 string time = listBox1.SelectedItem.ToString().Substring(listBox1.SelectedItem.ToString().IndexOf(" - ") + 3);
-                DateTime time2 = Convert.ToDateTime(time);
+                DateTime beginTime = Convert.ToDateTime(time);
 
                 for (int i = 0; i < alarms.Count; i++)
                 {
                     string contactName = alarms[i].Content.Substring(5, alarms[i].Content.IndexOf(" at ") - 5);
 
-                    if (alarms[i].BeginTime == time2 && contactName == name)
+                    if (alarms[i].BeginTime == beginTime && contactName == name)
                     {
                         try
                         {
@@ -134,7 +134,7 @@ namespace Call_Reminder
                 {
                     string contactName = reminders[i].Content.Substring(5, reminders[i].Content.IndexOf(" at ") - 5);
 
-                    if (reminders[i].BeginTime == time2 && contactName == name)
+                    if (reminders[i].BeginTime == beginTime && contactName == name)
                     {
                         try
                         {
