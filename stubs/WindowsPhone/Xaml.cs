@@ -31,7 +31,7 @@ namespace WindowsPhone
             Type type = target.GetType();
             foreach (XAttribute attribute in element.Attributes())
             {
-                EventInfo handled = type.GetEvent(attribute.Name.LocalName);
+                EventInfo eventInfo = type.GetEvent(attribute.Name.LocalName);
                 PropertyInfo property = type.GetProperty(attribute.Name.LocalName);
                 if (attribute.Name == X + "Name")
                 {
@@ -41,10 +41,10 @@ namespace WindowsPhone
                 {
                     continue;
                 }
-                else if (handled != null)
+                else if (eventInfo != null)
                 {
                     MethodInfo handler = root.GetType().GetMethod(attribute.Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                    handled.AddEventHandler(target, Delegate.CreateDelegate(handled.EventHandlerType, root, handler));
+                    eventInfo.AddEventHandler(target, Delegate.CreateDelegate(eventInfo.EventHandlerType, root, handler));
                 }
                 else if (property != null && (property.PropertyType == typeof(string) || property.PropertyType == typeof(object)))
                 {
